@@ -49,20 +49,20 @@ public class OverController : MonoBehaviour {
 		Skin(14, "BRONZE SUPPORTER", "BRONZE TRIM", "THE SUPPORTERS PACK", "supporterspack"),
 		Skin(15, "PLATINUM SUPPORTER", "PLATINUM TRIM", "THE SUPPORTERS PACK", "supporterspack"),
 		Skin(16, "DIAMOND SUPPORTER", "DIAMOND TRIM", "THE SUPPORTERS PACK", "supporterspack"),
-		Skin(17, "TIGER", "STRIPES OF ORANGE", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(18, "ZEBRA", "STRIPES OF WHITE", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(19, "LEOPARD", "SPOTS", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(20, "FLAME", "FIRE ON THE WINGS", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(21, "LIGHTNING", "BOLTS ON THE WINGS", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(22, "CAMO", "HIDE IN THE TREES", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(23, "NEON", "BRIGHT GREEN", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(24, "STARS", "A NIGHT SKY", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(25, "STRIPES", "RACING STRIPES", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(26, "CHECKER", "CHEQUERED FLAG", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(27, "CARBON", "WOVEN BLACK", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(28, "CHROME", "MIRROR FINISH", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(29, "SUNSET", "ORANGE TO PURPLE", "UNLOCKING SUMMIT DROP", "0"),
-		Skin(30, "ARCTIC", "ICE BLUE", "UNLOCKING SUMMIT DROP", "0")
+		Skin(17, "TIGER", "STRIPES OF ORANGE", "OPENING SUMMIT DROP", "0"),
+		Skin(18, "ZEBRA", "STRIPES OF WHITE", "OPENING SUMMIT DROP", "0"),
+		Skin(19, "LEOPARD", "SPOTS", "OPENING SUMMIT DROP", "0"),
+		Skin(20, "FLAME", "FIRE ON THE WINGS", "OPENING SUMMIT DROP", "0"),
+		Skin(21, "LIGHTNING", "BOLTS ON THE WINGS", "OPENING SUMMIT DROP", "0"),
+		Skin(22, "CAMO", "HIDE IN THE TREES", "OPENING SUMMIT DROP", "0"),
+		Skin(23, "NEON", "BRIGHT GREEN", "OPENING SUMMIT DROP", "0"),
+		Skin(24, "STARS", "A NIGHT SKY", "OPENING SUMMIT DROP", "0"),
+		Skin(25, "STRIPES", "RACING STRIPES", "OPENING SUMMIT DROP", "0"),
+		Skin(26, "CHECKER", "CHEQUERED FLAG", "OPENING SUMMIT DROP", "0"),
+		Skin(27, "CARBON", "WOVEN BLACK", "OPENING SUMMIT DROP", "0"),
+		Skin(28, "CHROME", "MIRROR FINISH", "OPENING SUMMIT DROP", "0"),
+		Skin(29, "SUNSET", "ORANGE TO PURPLE", "OPENING SUMMIT DROP", "0"),
+		Skin(30, "ARCTIC", "ICE BLUE", "OPENING SUMMIT DROP", "0")
 	};
 	
 	public static int totalNoofAwards = 44;
@@ -319,6 +319,14 @@ public class OverController : MonoBehaviour {
 		levelUnlockArray = ReadList(EPP.GetString("levelUnlocks"), levels.Length);
 		suitUnlockArray[0] = 1;
 		levelUnlockArray[0] = 1;
+		// Easy targets are open on every level; completing a difficulty opens the next one.
+		for(int i = 0; i < levels.Length; i++)
+		{
+			if(EPP.GetInt("targetsCompleted"+i+"-0") == 0)
+			{
+				EPP.SetInt("targetsCompleted"+i+"-0", 1);
+			}
+		}
 		
 		lastResult = -1;
 		paused = false;

@@ -346,6 +346,7 @@ public class Wingsuit : MonoBehaviour {
 		
 		// check inputs
 		TouchInput();
+		KeyBoardControls();
 		
 		// Quit
 		if (Input.touchCount==2){
@@ -1424,8 +1425,8 @@ public class Wingsuit : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Keyboard steering is not called from FixedUpdate in the shown code. It mirrors the touch
-	/// rules, and pitch and roll rates are a fixed number of degrees per second.
+	/// Keyboard steering mirrors the touch rules, and pitch and roll rates are a fixed number of
+	/// degrees per second.
 	/// </summary>
 	void KeyBoardControls(){
 		if (movementState == MovementState.Roll || movementState == MovementState.Flip || movementState==MovementState.RollOver
@@ -1927,13 +1928,8 @@ public class Wingsuit : MonoBehaviour {
 			recoverTime = 0;
 			lookrotation = wingsuitTransform.rotation;
 			spinAmmount = maxSpinAmmount*speedRatio;
-			// The spin flags are never cleared here or in UpdateSpin, so after clips on both sides
-			// both flags may be set and the two rotations cancel out.
-			if (right){
-				spinRight = true;
-			} else{
-				spinLeft = true;
-			}
+			spinRight = right;
+			spinLeft = !right;
 			if (OverController.sfxOn){
 				clipSound.Play();
 			}

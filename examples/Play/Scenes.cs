@@ -13,7 +13,14 @@ public static class Scenes
 		new[] {10000, 20000, 30000}, new[] {15000, 25000, 35000}
 	};
 
-	public const float TerrainSize = 3000;
+	public const float TerrainSize = 5000;
+
+	// Where a flyer that is not steered passes, half a second apart, after its launch from the origin.
+	public static readonly Vector3[] Path = {
+		new Vector3(0, -8.3f, 18.8f), new Vector3(0, -14.0f, 30.5f), new Vector3(0, -20.6f, 43.3f), new Vector3(0, -28.1f, 57.2f),
+		new Vector3(0, -36.5f, 72.1f), new Vector3(0, -45.8f, 88.1f), new Vector3(0, -56.0f, 105.1f), new Vector3(0, -67.0f, 123.1f),
+		new Vector3(0, -78.9f, 142.3f), new Vector3(0, -91.7f, 162.4f), new Vector3(0, -105.4f, 183.6f)
+	};
 
 	// Scene 0 holds the OverController, scene 1 the menu, then one flight scene a level.
 	public static void Register()
@@ -102,8 +109,8 @@ public static class Scenes
 		go.AddComponent<Animation>();
 		pointer = Child(name + "_mesh", go.transform, Vector3.zero);
 		pointer.AddComponent<SkinnedMeshRenderer>();
-		Child("head", go.transform, new Vector3(0, 0.1f, 0.8f));
-		Child("feet", go.transform, new Vector3(0, 0, -0.8f));
+		Child("head", go.transform, new Vector3(0, 0.3f, 2.5f));
+		Child("feet", go.transform, new Vector3(0, 0, -2.5f));
 		chute = new GameObject(name + "_chute");
 		chute.AddComponent<Animation>();
 		return go;
@@ -118,9 +125,12 @@ public static class Scenes
 		// The player.
 		GameObject pointer, chute;
 		GameObject player = Flyer("wingsuit_animated", out pointer, out chute);
+		// The flyer's own colliders are on the Ignore Raycast layer, so its rays pass through them.
+		player.layer = 2;
 		Rigidbody body = player.AddComponent<Rigidbody>();
 		body.useGravity = false;
-		player.AddComponent<SphereCollider>().radius = 0.4f;
+		// About 3.5 units make a metre: a body 2 units round and hands 3 units out.
+		player.AddComponent<SphereCollider>().radius = 2;
 		Wingsuit wingsuit = player.AddComponent<Wingsuit>();
 		WingsuitReplay recorder = player.AddComponent<WingsuitReplay>();
 		FillTextures(wingsuit);
@@ -139,9 +149,10 @@ public static class Scenes
 		wingsuit.replayText = replayText;
 		for (int side = 0; side < 2; side++)
 		{
-			GameObject hand = Child(side == 0 ? "leftHand" : "rightHand", player.transform, new Vector3(side == 0 ? -0.7f : 0.7f, 0, 0));
+			GameObject hand = Child(side == 0 ? "leftHand" : "rightHand", player.transform, new Vector3(side == 0 ? -3 : 3, 0, 0));
+			hand.layer = 2;
 			SphereCollider grip = hand.AddComponent<SphereCollider>();
-			grip.radius = 0.3f;
+			grip.radius = 0.6f;
 			grip.isTrigger = true;
 			SideCollision clip = hand.AddComponent<SideCollision>();
 			clip.wingSuit = wingsuit;
@@ -235,9 +246,9 @@ public static class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject star = new GameObject("Star");
-			star.transform.position = new Vector3(0, -20 - 40 * i, 60 + 120 * i);
+			star.transform.position = Path[1 + 3 * i + (i == 2 ? 1 : 0)];
 			SphereCollider zone = star.AddComponent<SphereCollider>();
-			zone.radius = 4;
+			zone.radius = 6;
 			zone.isTrigger = true;
 			ScoreTrigger trigger = star.AddComponent<ScoreTrigger>();
 			trigger.wingsuitRef = wingsuit;
@@ -247,13 +258,13 @@ public static class Scenes
 			trigger.bonusText.scoreText = bonus.AddComponent<GUIText>();
 		}
 		GameObject tunnel = new GameObject("Tunnel");
-		tunnel.transform.position = new Vector3(0, -150, 420);
+		tunnel.transform.position = Path[10];
 		SphereCollider tunnelZone = tunnel.AddComponent<SphereCollider>();
-		tunnelZone.radius = 30;
+		tunnelZone.radius = 10;
 		tunnelZone.isTrigger = true;
 		tunnel.AddComponent<TunnelTrigger>().wingsuitRef = wingsuit;
 		GameObject end = new GameObject("End");
-		end.transform.position = new Vector3(0, -2400, TerrainSize);
+		end.transform.position = new Vector3(0, -2400, 4000);
 		SphereCollider endZone = end.AddComponent<SphereCollider>();
 		endZone.radius = 300;
 		endZone.isTrigger = true;
@@ -292,7 +303,7 @@ public static class Scenes
 	{
 		Vector3[] line = new Vector3[TargetManager.noofTargets];
 		for (int i = 0; i < line.Length; i++)
-			line[i] = new Vector3((i % 2 == 0 ? 1 : -1) * sideStep, -12 - 25 * i, 30 + 60 * i);
+			line[i] = Path[i] + new Vector3((i % 2 == 0 ? 1 : -1) * sideStep, 0, 0);
 		return line;
 	}
 }

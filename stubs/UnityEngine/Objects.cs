@@ -124,6 +124,8 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public bool isStatic;
 		public bool active = true;
+		// Layer 2 is "Ignore Raycast": raycasts pass through its colliders.
+		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)

@@ -146,6 +146,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (Collider col in Colliders())
 			{
+				if (col.gameObject.layer == 2) continue;
 				SphereCollider s = col as SphereCollider;
 				if (s != null)
 				{
@@ -343,10 +344,12 @@ namespace UnityEngine
 							Collision back = new Collision { collider = s, contacts = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = other, otherCollider = s } } };
 							Engine.SendToObject(other.gameObject, "OnCollisionEnter", back);
 						}
-						// Resting: out of the surface, and no velocity into it.
+						// Resting: out of the surface, no velocity into it, and sliding slowed by friction.
 						go.transform.position += normal * depth;
 						float into = Vector3.Dot(body.velocity, normal);
 						if (into < 0) body.velocity -= normal * into;
+						Vector3 along = body.velocity - normal * Vector3.Dot(body.velocity, normal);
+						body.velocity -= along * 0.2f;
 					}
 				}
 			}

@@ -46,5 +46,72 @@ public static class Host
 
 	public static bool Shows(string text) { return GUI.lastFrame.Any(l => l.Contains(text)); }
 
+	public static void Expect(string text)
+	{
+		Assert.True(Shows(text), "'" + text + "' not on screen:\n" + string.Join("\n", GUI.lastFrame));
+	}
+
 	public static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(); }
+}
+
+public static class Flight
+{
+	// Through the menu to the first level's points run (or a target run of a difficulty), then
+	// tap to calibrate, tap to jump, and wait out the launch.
+	public static Wingsuit Launch(int targetDifficulty = -1, bool keepPrefs = false)
+	{
+		Host.Boot(keepPrefs);
+		PlayerPrefs.SetInt("HELPSHOWN", 1);
+		OverController.playerName = "Ace";
+		Host.Click("[ReadyToFlyButton]");
+		Host.Click("NEXT");
+		for (int i = 0; i <= targetDifficulty; i++) Host.Click("arrowTexture");
+		Host.Click("START");
+		Host.Frames(3);
+		Tap(55, 80);
+		Tap(3, 60);
+		return Host.Find<Wingsuit>();
+	}
+
+	public static void Tap(int hold, int after)
+	{
+		Input.SetTouches(new Vector2(480, 320));
+		Host.Frames(hold);
+		Input.ReleaseTouches();
+		Host.Frames(after);
+	}
+
+	public static void Swipe(float dx, float dy)
+	{
+		Input.SetTouches(new Vector2(480, 320));
+		Host.Frames(2);
+		Input.SetTouches(new Vector2(480 + dx, 320 + dy));
+		Host.Frames(2);
+		Input.ReleaseTouches();
+		Host.Frames(2);
+	}
+
+	public static Transform Flyer { get { return GameObject.Find("wingsuit_animated").transform; } }
+
+	// Puts the flyer this high over the ground below it, as if it had flown there.
+	public static RaycastHit PlaceAbove(float height)
+	{
+		RaycastHit hit;
+		Assert.True(Physics.Raycast(Flyer.position, -Vector3.up, out hit));
+		Flyer.position = hit.point + Vector3.up * height;
+		return hit;
+	}
+
+	public static object Field(object target, string name)
+	{
+		return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+	}
+
+	// Runs frames until the menu is back (at most n).
+	public static void UntilMenu(int n)
+	{
+		for (int i = 0; i < n && Application.loadedLevel != 1; i++) Host.Frames(1);
+		Assert.Equal(1, Application.loadedLevel);
+		Host.Frames(2);
+	}
 }
