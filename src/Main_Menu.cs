@@ -901,7 +901,7 @@ public class Main_Menu : MonoBehaviour {
 			}
 		}
 		
-		if(GUILayout.Button(OverController.smokeTrailsOff ? " ON " : " OFF", "BodyTextYellowLA"))
+		if(GUILayout.Button(OverController.smokeTrailsOff ? " OFF" : " ON ", "BodyTextYellowLA"))
 		{
 			if(OverController.smokeTrailsOff)
 			{

@@ -13,8 +13,9 @@ public static class Host
 	public static string Folder;
 
 	// A first start, or with keepPrefs the next start after the one before.
-	public static void Boot(bool keepPrefs = false, string proxy = "http://127.0.0.1:9")
+	public static void Boot(bool keepPrefs = false, string proxy = "http://127.0.0.1:9", System.Collections.Generic.List<IAPProduct> products = null)
 	{
+		PlayerPrefs.Save();
 		if (!keepPrefs || Folder == null)
 		{
 			Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -24,7 +25,7 @@ public static class Host
 		Engine.Reset();
 		Debug.logEnabled = false;
 		OverController.DEBUG_MODE = false;
-		IAP.SetProductsForTest(null);
+		IAP.SetProductsForTest(products);
 		PlayerPrefs.path = Path.Combine(Folder, "prefs.json");
 		Application.dataPath = Path.Combine(Folder, "data");
 		Scenes.Boot();
@@ -50,6 +51,19 @@ public static class Host
 	{
 		Assert.True(Shows(text), "'" + text + "' not on screen:\n" + string.Join("\n", GUI.lastFrame));
 	}
+
+	// What the game printed (opened addresses, analytics, alerts) while the action ran.
+	public static string Printed(Action action)
+	{
+		TextWriter before = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try { action(); }
+		finally { Console.SetOut(before); }
+		return printed.ToString();
+	}
+
+	public static int Line(string text) { return GUI.lastFrame.FindIndex(l => l.Contains(text)); }
 
 	public static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(); }
 }
