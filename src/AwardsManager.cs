@@ -96,7 +96,7 @@ public class AwardsManager : MonoBehaviour
 			recievedAwards += overController.ReturnAwardName(9) + ",";
 		}
 		//AWARD No 10 - SAFETY NET *END*
-		if(OverController.awardsArray[10] == 0 && OverController.lastResult == 2 && OverController.earlyPull && OverController.totalChutes > 50 && (OverController.totalChutes/OverController.totalFlights) > 0.75f)
+		if(OverController.awardsArray[10] == 0 && OverController.lastResult == 2 && OverController.earlyPull && OverController.totalChutes > 50 && ((float)OverController.totalChutes/(float)OverController.totalFlights) > 0.75f)
 		{
 			OverController.awardsArray[10] = 1;
 			recievedAwards += overController.ReturnAwardName(10) + ",";
