@@ -245,6 +245,11 @@ public class Main_Menu : MonoBehaviour {
 				}
 			}
 			
+			if(PlayerPrefs.GetInt("careerSend") == 1)
+			{
+				StartCoroutine(SendScoresCareer());
+			}
+			
 			OverController.updateScores = true;
 			OverController.justLoaded = false;
 		}

@@ -1215,7 +1215,7 @@ public class Wingsuit : MonoBehaviour {
 		if (!OverController.targetMode){
 			OverController.lastScore = totalScore;
 		} else {
-			totalScore = 0;
+			totalScore = 9876;
 			OverController.lastScore = 0;
 			OverController.lastTargets = GameObject.Find ("TargetManager").GetComponent<TargetManager>().noofTargetsHit;
 		}
