@@ -119,6 +119,26 @@ public static class Scenes
 	static void BuildFlight()
 	{
 		int level = OverController.currentLevel;
+		// The camera and the HUD first: the button and the bar start before the flyer uses them.
+		GameObject cam = new GameObject("Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		WingCamera wingCamera = cam.AddComponent<WingCamera>();
+		cam.AddComponent<CaptureFrame>();
+		GameObject bar = new GameObject("SpeedBar");
+		bar.AddComponent<MeshFilter>();
+		bar.AddComponent<MeshRenderer>();
+		Bar speedBar = bar.AddComponent<Bar>();
+		speedBar.buttonTexture = Tex("speedBar");
+		GameObject buttonObject = new GameObject("CalibrateButton");
+		buttonObject.AddComponent<MeshFilter>();
+		buttonObject.AddComponent<MeshCollider>();
+		buttonObject.AddComponent<MeshRenderer>();
+		Button button = buttonObject.AddComponent<Button>();
+		button.buttonTexture = Tex("calibrateScreen");
+		button.buttonHighlightTexture = Tex("replayScreen");
+		button.fullscreen = true;
+
 		GameObject shadow = Prefab("shadow");
 		GUIText speedText = Part<GUIText>("SpeedText"), scoreText = Part<GUIText>("ScoreText"), replayText = Part<GUIText>("ReplayText");
 
@@ -179,29 +199,8 @@ public static class Scenes
 		recorder.ghost = ghostObject;
 		wingsuit.ghostTransform = ghostObject.transform;
 
-		// HUD: speed bar and the calibrate / pause button.
-		GameObject bar = new GameObject("SpeedBar");
-		bar.AddComponent<MeshFilter>();
-		bar.AddComponent<MeshRenderer>();
-		Bar speedBar = bar.AddComponent<Bar>();
-		speedBar.buttonTexture = Tex("speedBar");
 		wingsuit.speedBar = speedBar;
-		GameObject buttonObject = new GameObject("CalibrateButton");
-		buttonObject.AddComponent<MeshFilter>();
-		buttonObject.AddComponent<MeshCollider>();
-		buttonObject.AddComponent<MeshRenderer>();
-		Button button = buttonObject.AddComponent<Button>();
-		button.buttonTexture = Tex("calibrateScreen");
-		button.buttonHighlightTexture = Tex("replayScreen");
-		button.fullscreen = true;
 		wingsuit.calibrateScreen = button;
-
-		// The camera.
-		GameObject cam = new GameObject("Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		WingCamera wingCamera = cam.AddComponent<WingCamera>();
-		cam.AddComponent<CaptureFrame>();
 		wingCamera.wingSuitTransform = player.transform;
 		wingCamera.headTransform = player.transform.GetChild(1);
 		wingCamera.firstTransform = player.transform.GetChild(1);
