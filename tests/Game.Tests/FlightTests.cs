@@ -94,7 +94,7 @@ public class FlightTests
 	}
 
 	[Fact]
-	public void ThreeFingersPauseAndATouchResumesOnlyAfterTheButtonWasUpASecond()
+	public void ThreeFingersOrATwoFingerHoldPauseAndATouchResumesOnlyAfterTheButtonWasUpASecond()
 	{
 		Flight.Launch();
 		Input.SetTouches(new Vector2(100, 100), new Vector2(200, 100), new Vector2(300, 100));
@@ -111,6 +111,11 @@ public class FlightTests
 		Assert.False(OverController.paused);
 		Host.Frames(5);
 		Assert.NotEqual(held, Flight.Flyer.position);
+
+		Input.SetTouches(new Vector2(100, 100), new Vector2(200, 100));
+		Host.Frames(55);
+		Input.ReleaseTouches();
+		Assert.True(OverController.paused);
 	}
 
 	[Fact]
