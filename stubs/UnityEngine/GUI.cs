@@ -97,7 +97,6 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return Button(position, text, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed("Button", Show(text).Trim() == string.Empty ? "[" + style.name + "]" : Show(text)); }
 		public static bool Button(Rect position, Texture image) { return Pressed("Button", Show(image)); }
-		public static string TextField(Rect position, string text) { return Field(text, int.MaxValue); }
 		public static string TextField(Rect position, string text, int maxLength) { return Field(text, maxLength); }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
 		public static void EndScrollView() { }
@@ -105,10 +104,8 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { GUI.Label(new Rect(), text); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Label(new Rect(), text); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Label(new Rect(), image); }
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new Rect(), text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(new Rect(), text); }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }

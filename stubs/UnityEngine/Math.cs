@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -196,7 +195,6 @@ namespace UnityEngine
 			}
 			return q;
 		}
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 	}
 
 	public struct Matrix4x4
@@ -291,7 +289,6 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 		public static float Clamp01(float t) { return t < 0 ? 0 : t > 1 ? 1 : t; }
-		public static float Clamp(float v, float a, float b) { return v < a ? a : v > b ? b : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
@@ -307,7 +304,6 @@ namespace UnityEngine
 			get { return currentSeed; }
 			set { currentSeed = value; generator = new System.Random(value); }
 		}
-		public static float value { get { return (float)generator.NextDouble(); } }
 		// The float overload includes max, the int one excludes it.
 		public static float Range(float min, float max) { return min + (max - min) * (float)generator.NextDouble(); }
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
@@ -321,10 +317,8 @@ namespace UnityEngine
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color Lerp(Color a, Color b, float t)

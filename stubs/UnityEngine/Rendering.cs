@@ -127,7 +127,6 @@ namespace UnityEngine
 			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 		public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; else textures[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) { Texture t; return propertyName == "_MainTex" ? mainTexture : textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 	}
@@ -242,7 +241,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string name) { return this[name].enabled; }
 
 		void Begin(AnimationState s, bool restart)
@@ -257,12 +255,10 @@ namespace UnityEngine
 		}
 
 		public bool Play(string name) { Begin(this[name], true); return true; }
-		public bool Play() { return true; }
 		// Does not restart a clip that is already playing.
 		public void CrossFade(string name) { Begin(this[name], false); }
 		public void Blend(string name) { this[name].enabled = true; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
-		public void Stop(string name) { this[name].enabled = false; }
 
 		// A clip that runs past its end, or below 0 when reversed, stops there.
 		internal void Advance(float dt)

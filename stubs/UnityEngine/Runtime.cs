@@ -197,11 +197,9 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { float v; return store.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return store.strings.TryGetValue(key, out v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key); }
 		public static void SetInt(string key, int value) { store.ints[key] = value; dirty = true; }
 		public static void SetFloat(string key, float value) { store.floats[key] = value; dirty = true; }
 		public static void SetString(string key, string value) { store.strings[key] = value; dirty = true; }
-		public static void DeleteAll() { store = new Store(); dirty = true; }
 		public static void Save() { dirty = true; Flush(); }
 
 		internal static void Flush()
