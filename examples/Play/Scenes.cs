@@ -52,6 +52,16 @@ public static class Scenes
 			if (typeof(Texture).IsAssignableFrom(f.FieldType) && f.GetValue(target) == null) f.SetValue(target, Tex(f.Name));
 	}
 
+	// Every sound and particle field gets an object of its own, named after the field.
+	static void FillSoundsAndEffects(object target, string prefix)
+	{
+		foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.FieldType == typeof(AudioSource)) f.SetValue(target, Part<AudioSource>(prefix + f.Name));
+			if (f.FieldType == typeof(ParticleEmitter)) f.SetValue(target, Part<ParticleEmitter>(prefix + f.Name));
+		}
+	}
+
 	static T Part<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
 	static GameObject Child(string name, Transform parent, Vector3 local)
@@ -154,11 +164,7 @@ public static class Scenes
 		Wingsuit wingsuit = player.AddComponent<Wingsuit>();
 		WingsuitReplay recorder = player.AddComponent<WingsuitReplay>();
 		FillTextures(wingsuit);
-		foreach (FieldInfo f in typeof(Wingsuit).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (f.FieldType == typeof(AudioSource)) f.SetValue(wingsuit, Part<AudioSource>(f.Name));
-			if (f.FieldType == typeof(ParticleEmitter)) f.SetValue(wingsuit, Part<ParticleEmitter>(f.Name));
-		}
+		FillSoundsAndEffects(wingsuit, string.Empty);
 		wingsuit.wingsuitPointer = pointer;
 		wingsuit.chute_animated = chute;
 		wingsuit.parachute = chute;
@@ -185,11 +191,7 @@ public static class Scenes
 		GameObject ghostObject = Flyer("ghost", out ghostPointer, out ghostChute);
 		Ghost ghost = ghostObject.AddComponent<Ghost>();
 		FillTextures(ghost);
-		foreach (FieldInfo f in typeof(Ghost).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (f.FieldType == typeof(AudioSource)) f.SetValue(ghost, Part<AudioSource>("ghost_" + f.Name));
-			if (f.FieldType == typeof(ParticleEmitter)) f.SetValue(ghost, Part<ParticleEmitter>("ghost_" + f.Name));
-		}
+		FillSoundsAndEffects(ghost, "ghost_");
 		ghost.wingsuitPointer = ghostPointer;
 		ghost.chute_animated = ghostChute;
 		ghost.shadowPrefab = shadow;
