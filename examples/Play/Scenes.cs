@@ -289,9 +289,14 @@ public static class Scenes
 		wingShadow.wingSuitTransform = player.transform;
 		new GameObject("Ambience").AddComponent<DestroySFX>();
 		new GameObject("StartFlash").AddComponent<DestroyOnUpdate>();
+		// The golden balloon hangs off the plain path: a flyer that banks right from the launch takes it.
 		GameObject balloon = new GameObject("GoldBalloon");
-		balloon.transform.position = new Vector3(60, -300, 900);
+		balloon.transform.position = new Vector3(53, -85, 138);
 		balloon.AddComponent<RotateCharacter>();
+		SphereCollider balloonZone = balloon.AddComponent<SphereCollider>();
+		balloonZone.radius = 4;
+		balloonZone.isTrigger = true;
+		balloon.AddComponent<GoldBalloonTrigger>().wingsuitRef = wingsuit;
 		GameObject flat = new GameObject("FlatGround");
 		flat.transform.position = new Vector3(100000, 0, 0);
 		ProceduralTerrain3D_2 grid = flat.AddComponent<ProceduralTerrain3D_2>();

@@ -113,8 +113,15 @@ public class ResultsTests
 		Host.Click("DONE");
 		Host.Expect("CANYON RUN LEVEL!");
 
-		Results(() => { OverController.lastResult = 2; OverController.lGoldBalloon = true; });
+		// Banking right from the launch takes the balloon; then the chute.
+		Flight.Launch();
+		Input.acceleration = new Vector3(0, -0.3f, -0.95f);
+		Host.Frames(270);
+		Assert.Null(GameObject.Find("GoldBalloon"));
+		Flight.Tap(55, 0);
+		Flight.UntilMenu(600);
 		Assert.Equal(1, PlayerPrefs.GetInt("gs0"));
+		Host.Expect("NEW GOLDEN BALLOON");
 		Host.Expect("ALPINE VALLEY GOLDEN BALLOON!");
 		Assert.Equal(0, OverController.levelUnlockArray[1]);
 
