@@ -25,6 +25,7 @@ public static class Host
 		Engine.Reset();
 		Debug.logEnabled = false;
 		OverController.DEBUG_MODE = false;
+		OverController.controlMode = 0;
 		IAP.SetProductsForTest(products);
 		PlayerPrefs.path = Path.Combine(Folder, "prefs.json");
 		Application.dataPath = Path.Combine(Folder, "data");
