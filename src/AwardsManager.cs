@@ -456,7 +456,7 @@ public class AwardsManager : MonoBehaviour
 			
 			int val = EPP.GetInt(key);
 			
-			if(val == 0)
+			if(val != 2)
 				sharpshooter = false;
 			else if(val == 2)
 			{

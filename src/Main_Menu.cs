@@ -1341,7 +1341,7 @@ public class Main_Menu : MonoBehaviour {
 					scoreSent = true;
 				}
 							
-				if(OverController.lastResult == 1 && OverController.careerScore == OverController.bestCareerScore)
+				if(OverController.lastResult > 1 && OverController.careerScore == OverController.bestCareerScore)
 				{
 					PlayerPrefs.SetInt("careerSend",1);
 				}			
@@ -2080,8 +2080,6 @@ public class Main_Menu : MonoBehaviour {
 				GUILayout.FlexibleSpace();
 				GUILayout.EndVertical();
 				GUILayout.EndHorizontal();
-				
-				foundAwards = true;
 			}
 		}
 		
@@ -2539,7 +2537,7 @@ public class Main_Menu : MonoBehaviour {
 			awardsString += OverController.awardsArray[i] + ",";
 		}
 		
-		awardsString.Remove(awardsString.Length-1, 1);
+		awardsString = awardsString.Remove(awardsString.Length-1, 1);
 		
 		PlayerPrefs.SetString("awards", awardsString);
 		EPP.SetString("awards", awardsString);
@@ -2552,7 +2550,7 @@ public class Main_Menu : MonoBehaviour {
 			suitUnlocks += OverController.suitUnlockArray[i] + ",";
 		}
 		
-		suitUnlocks.Remove(suitUnlocks.Length-1, 1);
+		suitUnlocks = suitUnlocks.Remove(suitUnlocks.Length-1, 1);
 		
 		PlayerPrefs.SetString("suitUnlocks", suitUnlocks);
 		EPP.SetString("suitUnlocks", suitUnlocks);
@@ -2565,7 +2563,7 @@ public class Main_Menu : MonoBehaviour {
 			levelUnlocks += OverController.levelUnlockArray[i] + ",";
 		}
 		
-		levelUnlocks.Remove(levelUnlocks.Length-1, 1);
+		levelUnlocks = levelUnlocks.Remove(levelUnlocks.Length-1, 1);
 		
 		PlayerPrefs.SetString("levelUnlocks", levelUnlocks);
 		EPP.SetString("levelUnlocks", levelUnlocks);		

@@ -264,7 +264,7 @@ public class OverController : MonoBehaviour {
 	
 	/// <summary>
 	/// Reads back what Main_Menu.SaveGameState and the settings screens wrote. Keys named ...Off mean
-	/// on by default; the unlock lists are comma lists that end in a comma.
+	/// on by default; the unlock lists are comma lists.
 	/// </summary>
 	public void LoadGameState()
 	{

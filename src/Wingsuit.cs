@@ -1722,8 +1722,8 @@ public class Wingsuit : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Rotation is proportional to the absolute tilt beyond the dead zone. Both axes are gated by
-	/// the y tilt against controlMax, so a hard sideways tilt also turns off pitch.
+	/// Rotation is proportional to the absolute tilt beyond the dead zone. Each axis is gated by
+	/// its own tilt against controlMax, so a tilt past it turns that axis off.
 	/// </summary>
 	void TiltControls1(){ // How original psm is set up
 		
@@ -1745,7 +1745,7 @@ public class Wingsuit : MonoBehaviour {
 		} 
 		
 		// Vertically
-		if (Mathf.Abs (accelVector.y)<OverController.controlMax){
+		if (Mathf.Abs (accelVector.x)<OverController.controlMax){
 			accel = accelVector.x;
 		} else {
 			accel = 0;

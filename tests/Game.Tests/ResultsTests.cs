@@ -35,6 +35,7 @@ public class ResultsTests
 		Host.Expect("ALPINE VALLEY TARGET MODE (MEDIUM)!");
 		Assert.Equal(2, EPP.GetInt("targetsCompleted0-0"));
 		Assert.Equal(1, EPP.GetInt("targetsCompleted0-1"));
+		Assert.Equal(0, OverController.careerScore);
 		Host.Click("DONE");
 		Host.Click("NEXT");
 		Host.Expect("You got 8 out of 8 targets.");
@@ -97,6 +98,10 @@ public class ResultsTests
 		Results(() => { OverController.lastResult = 1; OverController.replaysWatched = 50; OverController.bestScores[0] = 9876 + 50000; });
 		Assert.True(Won("FILM NOIR"));
 		Assert.False(Won("EAGLE"));
+
+		// Hard targets opened on every level but completed on none.
+		Results(() => { OverController.lastResult = 2; for (int i = 0; i < 5; i++) EPP.SetInt("targetsCompleted" + i + "-2", 1); });
+		Assert.False(Won("SHARPSHOOTER"));
 
 		Results(() => { OverController.lastResult = 2; OverController.practiseMode = true; });
 		Assert.Equal(string.Empty, AwardsManager.recievedAwards);
