@@ -149,6 +149,12 @@ public class Ghost : MonoBehaviour {
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				Time.timeScale = 1;
+				if(OverController.kamcordMode == 1)
+				{
+					Kamcord.StopRecording();
+					OverController.kamcordMode = 0;
+					Kamcord.ShowView();
+				}
 				Application.LoadLevel(1);
 			}
 		}else{
@@ -311,6 +317,7 @@ public class Ghost : MonoBehaviour {
 					
 					if(OverController.replayMode == true){
 						Debug.Log("ghost parachute load called");
+						Time.timeScale = 1;
 						if(OverController.kamcordMode == 1)
 						{
 							Kamcord.StopRecording();
@@ -394,6 +401,13 @@ public class Ghost : MonoBehaviour {
 					if(wingAnimation.IsPlaying("flail") == false && OverController.replayMode == true)
 					{
 						Debug.Log("ghost crash load called");
+						Time.timeScale = 1;
+						if(OverController.kamcordMode == 1)
+						{
+							Kamcord.StopRecording();
+							OverController.kamcordMode = 0;
+							Kamcord.ShowView();
+						}
 						Application.LoadLevel(1);
 					}
 				}
@@ -430,6 +444,7 @@ public class Ghost : MonoBehaviour {
 					if(wingAnimation.IsPlaying("flail") == false && OverController.replayMode == true)
 					{
 						Debug.Log("ghost crash load called");
+						Time.timeScale = 1;
 						if(OverController.kamcordMode == 1)
 						{
 							Kamcord.StopRecording();

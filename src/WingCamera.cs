@@ -388,7 +388,7 @@ public class WingCamera : MonoBehaviour
 						// Follow stiffness rises at 1502 per second and reaches its cap of 14
 						// within about 0.01 s.
 						if(currentLerp < targetLerp) {
-							currentLerp += 1502 * Time.smoothDeltaTime;
+							currentLerp = Mathf.Min(currentLerp + 1502 * Time.smoothDeltaTime, targetLerp);
 						}
 						
 						float mod = currentLerp;
@@ -559,12 +559,15 @@ public class WingCamera : MonoBehaviour
  
              holdActive = true;
              
-             // holdTimer adds up while one finger is down. Each time it passes 2 s it resets and
-             // manual control is cleared.
+             // holdTimer adds up from the frame the finger goes down. Past 2 s manual control is
+             // cleared and the hold no longer counts as a tap when the finger lifts.
+             if(Input.touches[0].phase == TouchPhase.Began){
+                 holdTimer = 0;
+             }
              holdTimer += Time.deltaTime;
 		    
 		    if(holdTimer > 2){
-		        holdTimer = 0;
+		        holdActive = false;
 		        manualControl = false;
 		        return;
 		    }

@@ -18,13 +18,13 @@ public class ReplayTests
 		return Host.Find<OverController>();
 	}
 
-	static void StartReplay(string button)
+	static void StartReplay(string button, int after = 120)
 	{
 		Host.Click("icon_replay");
 		Host.Click(button);
 		Host.Frames(3);
 		Assert.True(OverController.replayMode);
-		Flight.Tap(55, 120);
+		Flight.Tap(55, after);
 	}
 
 	[Fact]
@@ -93,10 +93,17 @@ public class ReplayTests
 		FlyAndLand();
 		string shown = Host.Printed(() =>
 		{
-			StartReplay("VIEW LAST RUN REPLAY");
+			StartReplay("VIEW LAST RUN REPLAY", 55);
 			Assert.False(GameObject.Find("Camera").GetComponent<WingCamera>().replayStatic);
 			Assert.Null(GameObject.Find("wingsuit_animated"));
 			Assert.True(Kamcord.IsRecording());
+			// A hold of over two seconds in the slow-down corner is no tap when it lifts.
+			Input.SetTouches(new Vector2(100, 600));
+			Host.Frames(105);
+			Input.ReleaseTouches();
+			Host.Frames(2);
+			Assert.False((bool)Flight.Field(GameObject.Find("Camera").GetComponent<WingCamera>(), "manualControl"));
+			Assert.Equal(1f, Time.timeScale);
 			Input.PressKey(KeyCode.Alpha1);
 			Host.Frames(2);
 			Assert.Equal(0.8f, Time.timeScale, 3);
@@ -115,18 +122,34 @@ public class ReplayTests
 	}
 
 	[Fact]
-	public void EscapeOrATwoFingerHoldLeavesTheReplay()
+	public void EscapeATwoFingerHoldOrTheCrashLeavesTheReplayAtFullSpeedWithTheRecordingStopped()
 	{
 		FlyAndLand();
 		StartReplay("VIEW BEST RUN REPLAY");
 		Input.PressKey(KeyCode.Escape);
 		Host.Frames(2);
 		Flight.UntilMenu(5);
+		Assert.False(Kamcord.IsRecording());
 
 		StartReplay("VIEW BEST RUN REPLAY");
 		Input.SetTouches(new Vector2(100, 100), new Vector2(800, 100));
 		Flight.UntilMenu(80);
 		Input.ReleaseTouches();
+		Assert.False(Kamcord.IsRecording());
+
+		Flight.Launch(keepPrefs: true);
+		Host.Frames(100);
+		Flight.Flyer.eulerAngles = new Vector3(80, 0, 0);
+		Flight.PlaceAbove(3.5f);
+		Flight.UntilMenu(3000);
+		Input.PressKey(KeyCode.Escape);
+		Host.Frames(2);
+		StartReplay("VIEW LAST RUN REPLAY", 55);
+		Input.PressKey(KeyCode.Alpha1);
+		Host.Frames(2);
+		Assert.Equal(0.8f, Time.timeScale, 3);
+		Flight.UntilMenu(1500);
+		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Kamcord.IsRecording());
 	}
 }
