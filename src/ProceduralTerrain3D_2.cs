@@ -9,8 +9,7 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 	private float[][] pointArray;
 		
 	/// <summary>
-	/// The inner fill runs to meshWidth, not meshLength, so only the first meshWidth entries are
-	/// set; the rest keep the default zero anyway.
+	/// Every point of the meshWidth × meshLength grid starts at height zero.
 	/// </summary>
 	void Start () {
 		pointArray = new float[meshWidth][];
@@ -18,7 +17,7 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 		for(int n = 0; n < meshWidth; n++){
 			pointArray[n] = new float[meshLength];
 			
-			for(int val = 0; val < meshWidth; val++){
+			for(int val = 0; val < meshLength; val++){
 				pointArray[n][val] = 0;	
 			}
 		}
@@ -74,11 +73,12 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 		//texturing
 		//Create UV Map
 		float uvStep = 1.0f / (ArrayName.Length - 1);		
-		// Both UV loops run to ArrayName.Length (meshWidth) on each axis.
+		// As with the vertices, the length gets its own step so the UVs run 0 to 1 on both axes.
+		float uvStep2 = 1.0f / (meshLength - 1);
 		for (int x = 0; x < ArrayName.Length; x++) {
-			for (int y = 0; y < ArrayName.Length; y++) {
+			for (int y = 0; y < meshLength; y++) {
 				//match UV with vertex
-				meshUVs[y * ArrayName.Length + x] = new Vector3(x * uvStep, y * uvStep, 0);
+				meshUVs[y * ArrayName.Length + x] = new Vector3(x * uvStep, y * uvStep2, 0);
 			}
 		}
 		

@@ -157,14 +157,13 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
         	}
         }
         
-        // Even rows fill the odd columns between known points. Odd rows average the rows above and
-        // below on even columns; i stops before the last column, so the last even column of odd
-        // rows is left to the centre pass.
-        for(int n = 0; n < Dimensions - 1; n++){
+        // Even rows, the last included, fill the odd columns between known points. Odd rows average
+        // the rows above and below on every even column, the last included.
+        for(int n = 0; n < Dimensions; n++){
         
-        	for(int i = 0; i < Dimensions - 2; i+=2){
+        	for(int i = 0; i < Dimensions; i+=2){
 
-        		if(n % 2 == 0){
+        		if(n % 2 == 0 && i < Dimensions - 1){
         			float up = tempArray[n][i];
         			float down = tempArray[n][i+2];
         			float avg = (up + down) / 2;
@@ -172,7 +171,7 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
         			tempArray[n][i+1] = avg;
         		}
         		 
-        		else{
+        		else if(n % 2 == 1){
         			float left = tempArray[n-1][i];
         			float right = tempArray[n+1][i];
         			float avg = (left + right) / 2;
@@ -582,9 +581,13 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
         // Encode texture into PNG
         byte[] bytes = blankTex.EncodeToPNG();
 
-       	// The texture is written under Application.dataPath, so this needs write access to that
-       	// folder.
-       	System.IO.File.WriteAllBytes(Application.dataPath + "/Resources/savedTex.png", bytes);	//store texture as PNG
+       	// The texture is written under Application.dataPath. Where that folder has no Resources/
+       	// or can't be written, the copy is skipped and the terrain still gets its texture.
+       	try {
+       		System.IO.File.WriteAllBytes(Application.dataPath + "/Resources/savedTex.png", bytes);	//store texture as PNG
+       	} catch (Exception e) {
+       		Debug.Log("savedTex.png not written: " + e.Message);
+       	}
 
 		MeshMaterial.mainTexture = blankTex;													//apply texture to material
 

@@ -60,6 +60,23 @@ public class TerrainTests
 		Color corner = blended.GetPixel(0, 127);
 		BigGustave.Pixel top = png.GetPixel(0, 0);
 		Assert.Equal((byte)System.Math.Round(Mathf.Clamp01(corner.r) * 255), top.R);
+		// With no Resources folder to write to, the terrain still gets its texture and the seed.
+		Directory.Delete(Path.Combine(Application.dataPath, "Resources"), true);
+		PlayerPrefs.SetInt("lastSeed", 0);
+		LoadLevelTerrain(0);
+		Assert.NotSame(blended, GameObject.Find("Terrain").GetComponent<MeshRenderer>().material.mainTexture);
+		Assert.Equal(OverController.levelSeed, PlayerPrefs.GetInt("lastSeed"));
+	}
+
+	[Fact]
+	public void SubdividingFillsEveryPointUpToTheEdges()
+	{
+		Host.Boot();
+		LoadLevelTerrain(0);
+		ProceduralTerrain3D_Script terrain = GameObject.Find("Terrain").GetComponent<ProceduralTerrain3D_Script>();
+		float[][] flat = { new float[] { 1, 1, 1 }, new float[] { 1, 1, 1 }, new float[] { 1, 1, 1 } };
+		float[][] finer = (float[][])typeof(ProceduralTerrain3D_Script).GetMethod("Subdivide", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(terrain, new object[] { flat });
+		Assert.All(finer, row => Assert.All(row, h => Assert.Equal(1f, h)));
 	}
 
 	[Fact]
@@ -73,5 +90,15 @@ public class TerrainTests
 		RaycastHit hit;
 		Assert.True(Physics.Raycast(flat.transform.position + new Vector3(100, 50, 100), -Vector3.up, out hit));
 		Assert.Equal("FlatGround", hit.collider.name);
+
+		// The default grid, longer than it is wide, and one wider than it is long.
+		ProceduralTerrain3D_2 longGrid = new GameObject("LongGround").AddComponent<ProceduralTerrain3D_2>();
+		ProceduralTerrain3D_2 wideGrid = new GameObject("WideGround").AddComponent<ProceduralTerrain3D_2>();
+		wideGrid.meshWidth = 30;
+		wideGrid.meshLength = 10;
+		Host.Frames(1);
+		Vector2[] uv = longGrid.GetComponent<MeshFilter>().mesh.uv;
+		Assert.Equal(new Vector2(1, 1), uv[uv.Length - 1]);
+		Assert.Equal(300, wideGrid.GetComponent<MeshFilter>().mesh.vertexCount);
 	}
 }
