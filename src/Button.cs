@@ -8,7 +8,7 @@ public class Button : MonoBehaviour {
 	
 	private float width = 0.02f;
 	private float height = 0.02f;
-	public float zOffset = -0.11f;
+	public float zOffset = 0.11f;
 	private float xOffset;
 	private float yOffset;
 	

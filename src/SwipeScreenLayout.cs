@@ -78,8 +78,7 @@ public Rect Left(float offsetX, float offsetY,float sizeX, float sizeY){
 }
 
 public Rect Left(int offsetX, int offsetY,float sizeX, float sizeY){
-	// Only the X offset is in pixels here. Y is still a fraction of the screen height.
-	Rect rect = new Rect(0 + offsetX, (Screen.height / 2) + Screen.height * offsetY - sizeY/2, sizeX, sizeY);
+	Rect rect = new Rect(0 + offsetX, (Screen.height / 2) + offsetY - sizeY/2, sizeX, sizeY);
 	
 	return rect;
 }
@@ -102,8 +101,7 @@ public Rect Right(float offsetX, float offsetY,float sizeX, float sizeY){
 }
 
 public Rect Right(int offsetX, int offsetY,float sizeX, float sizeY){
-	// As in Left, only X is in pixels and Y is a fraction of the height.
-	Rect rect = new Rect(Screen.width - offsetX - sizeX, (Screen.height / 2) + Screen.height * offsetY - sizeY/2, sizeX, sizeY);
+	Rect rect = new Rect(Screen.width - offsetX - sizeX, (Screen.height / 2) + offsetY - sizeY/2, sizeX, sizeY);
 	
 	return rect;
 }

@@ -15,6 +15,10 @@ public class CameraAndPartsTests
 		Host.Click("NEXT");
 		Host.Click("START");
 		Host.Frames(3);
+		// The calibration screen sits just in front of the camera.
+		RaycastHit hit;
+		Assert.True(Physics.Raycast(Camera.position, Camera.forward, out hit, 1));
+		Assert.Equal("CalibrateButton", hit.collider.name);
 		Flight.Tap(55, 80);
 		Assert.Equal(new Vector3(0, 8, -6), Camera.position);
 		Flight.Tap(3, 20);
@@ -84,6 +88,11 @@ public class CameraAndPartsTests
 		Assert.InRange(replayText.scoreText.material.color.a, 0.4f, 0.6f);
 		Host.Frames(15);
 		Assert.False(replayText.started);
+
+		// Pixel offsets on both axes, on the 960 x 640 screen.
+		SwipeScreenLayout layout = new SwipeScreenLayout();
+		Assert.Equal(new Rect(10, 315, 100, 50), layout.Left(10, 20, 100, 50));
+		Assert.Equal(new Rect(850, 315, 100, 50), layout.Right(10, 20, 100, 50));
 	}
 
 	[Fact]
