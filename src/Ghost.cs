@@ -145,6 +145,8 @@ public class Ghost : MonoBehaviour {
 					}
 					Application.LoadLevel(1);
 				}
+			} else {
+				quitTimer = 0;
 			}
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{

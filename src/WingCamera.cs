@@ -538,7 +538,7 @@ public class WingCamera : MonoBehaviour
 			if(Input.GetKeyUp(KeyCode.Alpha4)){
 			   manualControl = true;
 			   cameraMode++;
-		    if(cameraMode > 9){
+		    if(cameraMode > 8){
 		      cameraMode = 1;
 		    }
 		    if(!parachuteMode){
@@ -605,7 +605,7 @@ public class WingCamera : MonoBehaviour
 		   
 		      manualControl = true;
 			  cameraMode++;
-		      if(cameraMode > 9){
+		      if(cameraMode > 8){
 		         cameraMode = 1;
 		      }
 		      if(!parachuteMode){
@@ -616,7 +616,7 @@ public class WingCamera : MonoBehaviour
 		    manualControl = true;
 			  cameraMode--;
 		      if(cameraMode < 1){
-		         cameraMode = 9;
+		         cameraMode = 8;
 		      }
 		      if(!parachuteMode){
 		         SetPosition();
