@@ -648,8 +648,7 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 					count++;																//add to counter
 					}
 					
-				// The check is > 0, not >= 0, so column and row 0 are never used as neighbours.
-				if (x-1 > 0){																//check x index > 0
+				if (x-1 >= 0){																//check x index >= 0
 					c += lightmap.GetPixel(x-1,y).r;
 					count++;
 					}
@@ -659,7 +658,7 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 					count++;
 					}
 								
-				if (y-1 > 0){
+				if (y-1 >= 0){
 					c += lightmap.GetPixel(x,y-1).r;
 					count++;
 					}
