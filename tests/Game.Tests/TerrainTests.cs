@@ -64,7 +64,8 @@ public class TerrainTests
 		Directory.Delete(Path.Combine(Application.dataPath, "Resources"), true);
 		PlayerPrefs.SetInt("lastSeed", 0);
 		LoadLevelTerrain(0);
-		Assert.NotSame(blended, GameObject.Find("Terrain").GetComponent<MeshRenderer>().material.mainTexture);
+		GameObject terrain = GameObject.Find("Terrain");
+		Assert.Same(terrain.GetComponent<ProceduralTerrain3D_Script>().blankTex, terrain.GetComponent<MeshRenderer>().material.mainTexture);
 		Assert.Equal(OverController.levelSeed, PlayerPrefs.GetInt("lastSeed"));
 	}
 
