@@ -550,7 +550,7 @@ public class Ghost : MonoBehaviour {
 		RaycastHit hit;
 		Vector3 origin= Vector3.zero;
 		
-		float transparency = 0;
+		float heightRatio = 0;
 		
 		
 		origin = wingTransform.position;
@@ -563,7 +563,7 @@ public class Ghost : MonoBehaviour {
 			{
 				// Height as a fraction of 5000. It only drives the scale, from 1.5 at ground level
 				// through 2.5 at 2500.
-				transparency = tempVec.magnitude/5000;
+				heightRatio = tempVec.magnitude/5000;
 				
 				shadowInstance.transform.position = hit.point;
 				// Lifted 0.1 along the surface normal so it sits above the ground, then tilted to
@@ -571,8 +571,8 @@ public class Ghost : MonoBehaviour {
 				shadowInstance.transform.position += hit.normal*.1f;
 				shadowInstance.transform.rotation = Quaternion.FromToRotation(Vector3.up,hit.normal);
 				shadowInstance.transform.rotation *= Quaternion.AngleAxis(yAngle,Vector3.up);
-				float xScale = (1.5f+(2*(transparency)));
-				float zScale = (1.5f+(2*(transparency)));
+				float xScale = (1.5f+(2*(heightRatio)));
+				float zScale = (1.5f+(2*(heightRatio)));
 				if(xScale < 0.1)
 				{
 					xScale = .1f;

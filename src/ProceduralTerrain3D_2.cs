@@ -28,7 +28,7 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 
 	}
 	
-	private void GenerateMesh (float[][] ArrayName){										
+	private void GenerateMesh (float[][] TerrainArray){										
 		gameObject.AddComponent<MeshFilter>();
 		gameObject.AddComponent("MeshRenderer");
 		MeshCollider meshCol = gameObject.AddComponent<MeshCollider>();							//Add Mesh collider
@@ -50,7 +50,7 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 		for (int x = 0; x < meshWidth; x++) {
 			for (int y = 0; y < meshLength; y++){
 				Debug.Log("Mesh count = " + x + " " + y);
-				meshVertices[y * meshWidth + x] = new Vector3(x * Ratio, ArrayName[x][y], y*Ratio2);
+				meshVertices[y * meshWidth + x] = new Vector3(x * Ratio, TerrainArray[x][y], y*Ratio2);
 			}
 		}
 		
@@ -59,26 +59,26 @@ public class ProceduralTerrain3D_2 : MonoBehaviour {
 		for (int x = 0; x < meshWidth - 1; x++) {
 			for (int y = 0; y < meshLength - 1; y++){
 				
-				// ArrayName.Length equals meshWidth here, so these indices match the y * meshWidth
+				// TerrainArray.Length equals meshWidth here, so these indices match the y * meshWidth
 				// + x vertex layout; two triangles are built per grid cell.
-				meshIndices[index++] = y * ArrayName.Length + x;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x;
-				meshIndices[index++] = y * ArrayName.Length + x + 1;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x + 1;
-				meshIndices[index++] = y * ArrayName.Length + x + 1;
+				meshIndices[index++] = y * TerrainArray.Length + x;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x;
+				meshIndices[index++] = y * TerrainArray.Length + x + 1;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x + 1;
+				meshIndices[index++] = y * TerrainArray.Length + x + 1;
 			}
 		}
 		
 		//texturing
 		//Create UV Map
-		float uvStep = 1.0f / (ArrayName.Length - 1);		
+		float uvStep = 1.0f / (TerrainArray.Length - 1);		
 		// As with the vertices, the length gets its own step so the UVs run 0 to 1 on both axes.
 		float uvStep2 = 1.0f / (meshLength - 1);
-		for (int x = 0; x < ArrayName.Length; x++) {
+		for (int x = 0; x < TerrainArray.Length; x++) {
 			for (int y = 0; y < meshLength; y++) {
 				//match UV with vertex
-				meshUVs[y * ArrayName.Length + x] = new Vector3(x * uvStep, y * uvStep2, 0);
+				meshUVs[y * TerrainArray.Length + x] = new Vector3(x * uvStep, y * uvStep2, 0);
 			}
 		}
 		

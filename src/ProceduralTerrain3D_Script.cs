@@ -128,17 +128,17 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// Builds a square jagged array of zeros with Dimensions × Dimensions cells.
 	/// </summary>
 	private float[][] Create2DArray(int Dimensions){						
-				float[][] numArray = new float[Dimensions][];
+				float[][] newArray = new float[Dimensions][];
 				
 				for ( int n = 0; n < Dimensions; n++){
-					numArray[n] = new float[Dimensions];
+					newArray[n] = new float[Dimensions];
 			
 					for(int val = 0; val < Dimensions; val++){
-							numArray[n][val] = 0;	
+							newArray[n][val] = 0;	
 					}
 				}
 		
-			return numArray;
+			return newArray;
 		} 
 
 	
@@ -146,14 +146,14 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// Makes the grid 2N-1 in size: the old points go on even indices, edge midpoints come from
 	/// averaging two neighbours, and cell centres from averaging four.
 	/// </summary>
-	private float[][] Subdivide(float[][] ArrayName){
+	private float[][] Subdivide(float[][] TerrainArray){
     
-        int Dimensions = ArrayName.Length * 2 - 1;
+        int Dimensions = TerrainArray.Length * 2 - 1;
         float[][] tempArray = Create2DArray (Dimensions);				//create array of double size
         
         for(int n = 0; n < Dimensions; n+=2){
         	for(int i = 0; i < Dimensions; i+=2){
-        		tempArray[n][i] = ArrayName[n/2][i/2];						//pour old array into new one
+        		tempArray[n][i] = TerrainArray[n/2][i/2];						//pour old array into new one
         	}
         }
         
@@ -202,30 +202,30 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// grows as depthStep * y, falling off linearly to zero at the valley width either side of the
 	/// centre.
 	/// </summary>
-	private float[][] AddValley(float[][] ArrayName, float depthStep, float xStep, int valleyWidth){
+	private float[][] AddValley(float[][] TerrainArray, float depthStep, float xStep, int valleyWidth){
 		
-		float[][] mapArray = ArrayName;
-		float [] valleyCenters = new float[ArrayName.Length];
+		float[][] mapArray = TerrainArray;
+		float [] valleyCenters = new float[TerrainArray.Length];
 		
 		float startZoff = 1;
 		float Zoff = (depthStep*10);
-		int k = ArrayName.Length/2;
-		float center = ArrayName.Length/2f;
+		int k = TerrainArray.Length/2;
+		float center = TerrainArray.Length/2f;
 		
-		for(int n = 0; n < ArrayName.Length; n++){			//generate valley center random walk
+		for(int n = 0; n < TerrainArray.Length; n++){			//generate valley center random walk
 			// The walk has no clamp, so the centre may move off the grid; cells outside the width
 			// are then simply left unchanged.
 			center += Random.Range(-(xStep*.5f),(xStep*.5f));
 			valleyCenters[n] = center;
 		}
 		
-		for(int Xnum = 0; Xnum < ArrayName.Length; Xnum++){
+		for(int Xnum = 0; Xnum < TerrainArray.Length; Xnum++){
 									
-			for(int Ynum = 0; Ynum < ArrayName.Length; Ynum ++){
+			for(int Ynum = 0; Ynum < TerrainArray.Length; Ynum ++){
 						
 				float modifierY = 0.0f;
 				float modifierX = 0.0f;
-				float baseX = ArrayName.Length*.5f;
+				float baseX = TerrainArray.Length*.5f;
 				
 				
 				
@@ -250,23 +250,23 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 				// Row 0 is never lowered, so the valley's near edge stays level with the
 				// surrounding terrain.
 				if(Ynum >= startZoff){
-					ArrayName[Xnum][Ynum] -= Zoff*modifierY ;
+					TerrainArray[Xnum][Ynum] -= Zoff*modifierY ;
 				}
 				
 				
 				}
 			}
 		
-		return ArrayName;
+		return TerrainArray;
 	}
 	
 	/// <summary>
 	/// Tilts the whole map down along y by up to depth, e.g. at y = half the length it is lowered
 	/// by depth/2.
 	/// </summary>
-	private float[][] AddSlope(float[][] ArrayName, float depth){
+	private float[][] AddSlope(float[][] TerrainArray, float depth){
 	
-		float[][] mapArray = ArrayName;
+		float[][] mapArray = TerrainArray;
 		
 		for(int Xnum = 0; Xnum < mapArray.Length; Xnum++){
 									
@@ -287,9 +287,9 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// Adds uniform noise in ±NoiseValue plus a fixed lift at some edges. Later checks override
 	/// earlier ones: a cell where Ynum is 1 gets modifier 1.0 even on an edge column.
 	/// </summary>
-	private float[][] AddNoise(float[][] ArrayName, float NoiseValue){
+	private float[][] AddNoise(float[][] TerrainArray, float NoiseValue){
     	
-   		float[][] mapArray = ArrayName;
+   		float[][] mapArray = TerrainArray;
 		Debug.Log ("Temp array size = " + mapArray.Length);	
 		
     	for(int Xnum = 0; Xnum < mapArray.Length; Xnum++){
@@ -325,10 +325,10 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
    /// Reseeds the global generator with a fixed value, which changes every later random result in
    /// the scene.
    /// </summary>
-   private float[][] AddNoiseValley(float[][] ArrayName, float NoiseValue){
+   private float[][] AddNoiseValley(float[][] TerrainArray, float NoiseValue){
     	
    		Random.seed = 40;
-   		float[][] mapArray = ArrayName;
+   		float[][] mapArray = TerrainArray;
 		Debug.Log ("Temp array size = " + mapArray.Length);	
 		
     	for(int Xnum = 0; Xnum < mapArray.Length; Xnum++){
@@ -364,9 +364,9 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 				float valley = (float)Ynum / (float) mapArray.Length;
 				valley *= (1.0f - noiseVarianceX);
 				
-				ArrayName[Xnum][Ynum] += (randFac ) * (noiseVariance + noiseVarianceX) - ( NoiseValue * (1.0f - (noiseVariance + noiseVarianceX)) );
-				ArrayName[Xnum][Ynum] -= 200.0f * valley;
-				ArrayName[Xnum][Ynum] += randFac * valley;
+				TerrainArray[Xnum][Ynum] += (randFac ) * (noiseVariance + noiseVarianceX) - ( NoiseValue * (1.0f - (noiseVariance + noiseVarianceX)) );
+				TerrainArray[Xnum][Ynum] -= 200.0f * valley;
+				TerrainArray[Xnum][Ynum] += randFac * valley;
 			
 
 
@@ -385,7 +385,7 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// Uses the y * Length + x vertex layout with two triangles per cell; the vertex count is
 	/// Length², so a grid of 65 gives 4225 vertices.
 	/// </summary>
-	private void GenerateMesh (float[][] ArrayName){
+	private void GenerateMesh (float[][] TerrainArray){
 											//to add mesh filter, a component dependancy
 		gameObject.AddComponent<MeshFilter>();
 		gameObject.AddComponent("MeshRenderer");
@@ -393,41 +393,41 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 
 		Mesh mesh = GetComponent<MeshFilter>().mesh;
 
-		Vector3[] meshVertices = new Vector3[ArrayName.Length	* ArrayName.Length];
-		int[] meshIndices = new int[(ArrayName.Length - 1) * (ArrayName.Length - 1) * 6];
-		Vector2[] meshUVs = new Vector2[ArrayName.Length * ArrayName.Length];
+		Vector3[] meshVertices = new Vector3[TerrainArray.Length	* TerrainArray.Length];
+		int[] meshIndices = new int[(TerrainArray.Length - 1) * (TerrainArray.Length - 1) * 6];
+		Vector2[] meshUVs = new Vector2[TerrainArray.Length * TerrainArray.Length];
 		
 		//Array containing multiplication factor to account for difference in size of depth map array and size of terrain mesh.  
 		float Ratio = TerrainSize / PointArray.Length;
 	
 		//add vertices to the vertex array by looping over length and width, multiply by ratio to maintain size differences
-		for (int x = 0; x < ArrayName.Length; x++) {
-			for (int y = 0; y < ArrayName.Length; y++){
-				meshVertices[y * ArrayName.Length + x] = new Vector3(x * Ratio, ArrayName[x][y], y*Ratio);
+		for (int x = 0; x < TerrainArray.Length; x++) {
+			for (int y = 0; y < TerrainArray.Length; y++){
+				meshVertices[y * TerrainArray.Length + x] = new Vector3(x * Ratio, TerrainArray[x][y], y*Ratio);
 			}
 		}
 		
 		//indices.
 		int index = 0;
-		for (int x = 0; x < ArrayName.Length - 1; x++) {
-			for (int y = 0; y < ArrayName.Length - 1; y++){
+		for (int x = 0; x < TerrainArray.Length - 1; x++) {
+			for (int y = 0; y < TerrainArray.Length - 1; y++){
 				
-				meshIndices[index++] = y * ArrayName.Length + x;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x;
-				meshIndices[index++] = y * ArrayName.Length + x + 1;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x;
-				meshIndices[index++] = (y + 1) * ArrayName.Length + x + 1;
-				meshIndices[index++] = y * ArrayName.Length + x + 1;
+				meshIndices[index++] = y * TerrainArray.Length + x;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x;
+				meshIndices[index++] = y * TerrainArray.Length + x + 1;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x;
+				meshIndices[index++] = (y + 1) * TerrainArray.Length + x + 1;
+				meshIndices[index++] = y * TerrainArray.Length + x + 1;
 			}
 		}
 		
 		//texturing
 		//Create UV Map
-		float uvStep = 1.0f / (ArrayName.Length - 1);		
-		for (int x = 0; x < ArrayName.Length; x++) {
-			for (int y = 0; y < ArrayName.Length; y++) {
+		float uvStep = 1.0f / (TerrainArray.Length - 1);		
+		for (int x = 0; x < TerrainArray.Length; x++) {
+			for (int y = 0; y < TerrainArray.Length; y++) {
 				//match UV with vertex
-				meshUVs[y * ArrayName.Length + x] = new Vector3(x * uvStep, y * uvStep, 0);
+				meshUVs[y * TerrainArray.Length + x] = new Vector3(x * uvStep, y * uvStep, 0);
 			}
 		}
 		
