@@ -141,7 +141,7 @@ public class AwardsManager : MonoBehaviour
 			
 		}
 		//AWARD No 17 - PINPOINT
-		if(OverController.awardsArray[17] == 0 && OverController.lastResult == 2 && OverController.lastTargets >= 8 && OverController.targetDifficulty == 2 && OverController.currentLevel == 0)
+		if(OverController.awardsArray[17] == 0 && OverController.lastResult == 2 && OverController.lastTargets >= TargetManager.noofTargets && OverController.targetDifficulty == 2 && OverController.currentLevel == 0)
 		{
 			OverController.awardsArray[17] = 1;
 			recievedAwards += overController.ReturnAwardName(17) + ",";
@@ -315,7 +315,7 @@ public class AwardsManager : MonoBehaviour
 		}
 		//... and/or target mode!
 		
-		if(OverController.lastResult == 2 && OverController.lastTargets >= 8)
+		if(OverController.lastResult == 2 && OverController.lastTargets >= TargetManager.noofTargets)
 		{
 			// For example, level 1 at difficulty 0 gives "targetsCompleted1-0". A value of 2 marks
 			// completed and 1 marks unlocked.
@@ -371,7 +371,7 @@ public class AwardsManager : MonoBehaviour
 			OverController.awardsArray[39] = 1;
 			recievedAwards += overController.ReturnAwardName(39) + ",";
 			//GIVE ALL EXTRAS!
-			for(int i  = 17; i < 31; i++)
+			for(int i  = 17; i < OverController.wingsuitSkins.Length; i++)
 			{
 				if(OverController.suitUnlockArray[i] == 0)
 				{
@@ -387,7 +387,7 @@ public class AwardsManager : MonoBehaviour
 		//NEW PERFORMANCE AWARD 41 - ALL SCORE PERFORMANCE STARS
 		//CHECK ALL STARS LEVEL BY LEVEL
 		bool performer = true;
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < OverController.levels.Length; i++)
 		{
 			//SCORE UNLOCK UPDATE
 			if(mainMenu.CheckScoreStarsWon(i) < 3)
@@ -448,7 +448,7 @@ public class AwardsManager : MonoBehaviour
 		bool sharpshooter = true;
 		// A level whose difficulty 2 targets are completed (value 2) opens suit 2i+3, e.g. level 2
 		// opens 7.
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < OverController.levels.Length; i++)
 		{
 			string key = "targetsCompleted" + i + "-" + 2;
 			
@@ -514,7 +514,7 @@ public class AwardsManager : MonoBehaviour
 		{
 			// A balloon collected earlier in this same call already counts here.
 			bool findNemo = true;
-			for(int i = 0; i < 5; i++)
+			for(int i = 0; i < OverController.levels.Length; i++)
 			{
 				string key = "gs" + i;
 			

@@ -175,9 +175,9 @@ public class Ghost : MonoBehaviour {
 		
 		/// check events
 		
-		if(flightTimer >= 0.1f){
-			// Any time beyond 0.1 is dropped at each step. The 0.1 has to equal
-			// OverController.recordIncrement, which the interpolation below divides by.
+		if(flightTimer >= OverController.recordIncrement){
+			// Any time beyond the increment is dropped at each step. The interpolation below
+			// divides by the same OverController.recordIncrement.
 			flightTimer = 0;
 			flightCounter++;
 			// At most one event is checked per step, and it advances only on an exact match.

@@ -128,10 +128,10 @@ public class OverController : MonoBehaviour {
 	#endregion
 	
 	#region Saved state
-	public static int[] awardsArray = new int[44];
-	public static int[] suitUnlockArray = new int[31];
-	public static int[] levelUnlockArray = new int[5];
-	public static int[] bestScores = new int[5];
+	public static int[] awardsArray = new int[totalNoofAwards];
+	public static int[] suitUnlockArray = new int[wingsuitSkins.Length];
+	public static int[] levelUnlockArray = new int[levels.Length];
+	public static int[] bestScores = new int[levels.Length];
 	
 	public static float totalDistanceFlown;
 	public static int totalFlights;
@@ -218,7 +218,7 @@ public class OverController : MonoBehaviour {
 	#endregion
 	
 	#region Flights
-	// Seconds between two recorded samples; Ghost steps by the same 0.1.
+	// Seconds between two recorded samples; Ghost steps by the same increment.
 	public static float recordIncrement = 0.1f;
 	
 	public static bool lastFlight;
