@@ -204,12 +204,10 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 	/// </summary>
 	private float[][] AddValley(float[][] TerrainArray, float depthStep, float xStep, int valleyWidth){
 		
-		float[][] mapArray = TerrainArray;
 		float [] valleyCenters = new float[TerrainArray.Length];
 		
 		float startZoff = 1;
 		float Zoff = (depthStep*10);
-		int k = TerrainArray.Length/2;
 		float center = TerrainArray.Length/2f;
 		
 		for(int n = 0; n < TerrainArray.Length; n++){			//generate valley center random walk
@@ -224,8 +222,6 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 			for(int Ynum = 0; Ynum < TerrainArray.Length; Ynum ++){
 						
 				float modifierY = 0.0f;
-				float modifierX = 0.0f;
-				float baseX = TerrainArray.Length*.5f;
 				
 				
 				
@@ -297,8 +293,6 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 			for(int Ynum = 0; Ynum < mapArray.Length; Ynum ++){
 		
    				float randFac = Random.Range(-NoiseValue,NoiseValue);
-   				float fYnum = Ynum;
-   				float lMapArray = mapArray.Length;
    				float modifier = 0.0f;
    				
    				if(Ynum == 0){
@@ -502,7 +496,6 @@ public class ProceduralTerrain3D_Script : MonoBehaviour {
 		Debug.Log("textsize = " + textsize + " landscapeSize = " + landscapeSize);
 			
 		//texture vars
-		float stepSize = 1f;
 		float grassAmt = 0f;			//texture variables
 		float stoneAmt = 0f;
 		float snowAmt = 0f;
