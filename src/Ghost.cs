@@ -134,30 +134,14 @@ public class Ghost : MonoBehaviour {
 			{
 				quitTimer += Time.smoothDeltaTime;
 				if(quitTimer > 1f){ 
-					Time.timeScale = 1;
-					// When kamcordMode is 1, the recording is stopped, the mode cleared and
-					// Kamcord's view shown before the level changes.
-					if(OverController.kamcordMode == 1)
-					{
-						Kamcord.StopRecording();
-						OverController.kamcordMode = 0;
-						Kamcord.ShowView();
-					}
-					Application.LoadLevel(1);
+					LeaveReplay();
 				}
 			} else {
 				quitTimer = 0;
 			}
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
-				Time.timeScale = 1;
-				if(OverController.kamcordMode == 1)
-				{
-					Kamcord.StopRecording();
-					OverController.kamcordMode = 0;
-					Kamcord.ShowView();
-				}
-				Application.LoadLevel(1);
+				LeaveReplay();
 			}
 		}else{
 			Color tempColor = wingsuitPointer.renderer.material.color;
@@ -248,14 +232,7 @@ public class Ghost : MonoBehaviour {
 		{
 			if(OverController.replayMode == true){
 				Debug.Log("ghost end load called + "+OverController.replayMode);
-				Time.timeScale = 1;
-				if(OverController.kamcordMode == 1)
-				{
-					Kamcord.StopRecording();
-					OverController.kamcordMode = 0;
-					Kamcord.ShowView();
-				}
-				Application.LoadLevel(1);
+				LeaveReplay();
 			}
 		}else{
 		
@@ -319,14 +296,7 @@ public class Ghost : MonoBehaviour {
 					
 					if(OverController.replayMode == true){
 						Debug.Log("ghost parachute load called");
-						Time.timeScale = 1;
-						if(OverController.kamcordMode == 1)
-						{
-							Kamcord.StopRecording();
-							OverController.kamcordMode = 0;
-							Kamcord.ShowView();
-						}
-						Application.LoadLevel(1);
+						LeaveReplay();
 					}
 				}
 			}
@@ -403,14 +373,7 @@ public class Ghost : MonoBehaviour {
 					if(wingAnimation.IsPlaying("flail") == false && OverController.replayMode == true)
 					{
 						Debug.Log("ghost crash load called");
-						Time.timeScale = 1;
-						if(OverController.kamcordMode == 1)
-						{
-							Kamcord.StopRecording();
-							OverController.kamcordMode = 0;
-							Kamcord.ShowView();
-						}
-						Application.LoadLevel(1);
+						LeaveReplay();
 					}
 				}
 				break;
@@ -446,14 +409,7 @@ public class Ghost : MonoBehaviour {
 					if(wingAnimation.IsPlaying("flail") == false && OverController.replayMode == true)
 					{
 						Debug.Log("ghost crash load called");
-						Time.timeScale = 1;
-						if(OverController.kamcordMode == 1)
-						{
-							Kamcord.StopRecording();
-							OverController.kamcordMode = 0;
-							Kamcord.ShowView();
-						}
-						Application.LoadLevel(1);
+						LeaveReplay();
 					}
 				}
 				break;
@@ -595,6 +551,22 @@ public class Ghost : MonoBehaviour {
 		}
 		
 		
+	}
+	
+	/// <summary>
+	/// Every way out of a replay: normal speed again, and when kamcordMode is 1 the recording is
+	/// stopped, the mode cleared and Kamcord's view shown, before the menu loads.
+	/// </summary>
+	void LeaveReplay()
+	{
+		Time.timeScale = 1;
+		if(OverController.kamcordMode == 1)
+		{
+			Kamcord.StopRecording();
+			OverController.kamcordMode = 0;
+			Kamcord.ShowView();
+		}
+		Application.LoadLevel(1);
 	}
 	
 	/// <summary>
