@@ -8,13 +8,7 @@ public class CameraAndPartsTests
 	[Fact]
 	public void CameraChasesThenWatchesTheLaunchFromAboveThenFollows()
 	{
-		Host.Boot();
-		PlayerPrefs.SetInt("HELPSHOWN", 1);
-		OverController.playerName = "Ace";
-		Host.Click("[ReadyToFlyButton]");
-		Host.Click("NEXT");
-		Host.Click("START");
-		Host.Frames(3);
+		Flight.ToCalibration();
 		// The calibration screen sits just in front of the camera.
 		RaycastHit hit;
 		Assert.True(Physics.Raycast(Camera.position, Camera.forward, out hit, 1));

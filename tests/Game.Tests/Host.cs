@@ -71,9 +71,9 @@ public static class Host
 
 public static class Flight
 {
-	// Through the menu to the first level's points run (or a target run of a difficulty), then
-	// tap to calibrate, tap to jump, and wait out the launch.
-	public static Wingsuit Launch(int targetDifficulty = -1, bool keepPrefs = false)
+	// Through the menu to the first level's points run (or a target run of a difficulty), up to
+	// the calibration screen.
+	public static void ToCalibration(int targetDifficulty = -1, bool keepPrefs = false)
 	{
 		Host.Boot(keepPrefs);
 		PlayerPrefs.SetInt("HELPSHOWN", 1);
@@ -83,6 +83,12 @@ public static class Flight
 		for (int i = 0; i <= targetDifficulty; i++) Host.Click("arrowTexture");
 		Host.Click("START");
 		Host.Frames(3);
+	}
+
+	// Then taps to calibrate, taps to jump, and waits out the launch.
+	public static Wingsuit Launch(int targetDifficulty = -1, bool keepPrefs = false)
+	{
+		ToCalibration(targetDifficulty, keepPrefs);
 		Tap(55, 80);
 		Tap(3, 60);
 		return Host.Find<Wingsuit>();
